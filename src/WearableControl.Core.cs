@@ -577,7 +577,7 @@ public partial class WearableControl : Script
             && currentMaskData.Value.Type == ClothingType.Mask
         )
         {
-            HandleFunctionalPropToggle(currentMaskData, currentMask, playerPed, PedPropType.Glasses);
+            HandleFunctionalComponentToggle(currentMaskData, currentMask, playerPed, ClothingType.Mask);
         }
         else
         {

@@ -69,12 +69,13 @@ static class Host
     }
 
     /// <summary>
-    /// Opens the menu, selects its item at index and closes it again; gives what was printed.
+    /// Opens the menu, moves down to the item, selects it and closes the menu again; gives what
+    /// was printed.
     /// </summary>
-    public static string Select(this WearableControl script, int index)
+    public static string Select(this WearableControl script, string item)
     {
         string output = script.Press("F7");
-        for (int i = 0; i < index; i++)
+        while (!output.Substring(output.LastIndexOf("+-")).Contains(" > " + item + Environment.NewLine))
             output += script.Press("Down");
         output += script.Press("Enter");
         return output + script.Press("Escape");
