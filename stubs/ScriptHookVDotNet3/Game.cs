@@ -60,10 +60,8 @@ namespace GTA
         }
     }
 
-    [Flags]
     public enum AnimationFlags
     {
-        None = 0,
         UpperBodyOnly = 16,
     }
 
@@ -82,7 +80,7 @@ namespace GTA
         FreemodeFemale01,
     }
 
-    public struct Model : IEquatable<Model>
+    public struct Model
     {
         public Model(int hash)
         {
@@ -106,24 +104,14 @@ namespace GTA
             return left.Hash != right.Hash;
         }
 
-        public bool Equals(Model other)
-        {
-            return Hash == other.Hash;
-        }
-
         public override bool Equals(object obj)
         {
-            return obj is Model other && Equals(other);
+            return obj is Model other && Hash == other.Hash;
         }
 
         public override int GetHashCode()
         {
             return Hash;
-        }
-
-        public override string ToString()
-        {
-            return ((PedHash)Hash).ToString();
         }
     }
 }
