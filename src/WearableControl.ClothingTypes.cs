@@ -49,7 +49,7 @@ public partial class WearableControl
 
     /// <summary>
     /// Being a struct, a default Clothing from FirstOrDefault has OnId and OffId 0 rather than
-    /// being null. The callers' id checks are what tell a real match apart.
+    /// being null. The callers' checks of its ids, type and model are what tell a real match apart.
     /// </summary>
     private struct Clothing
     {

@@ -539,6 +539,7 @@ public partial class WearableControl : Script
             currentHatData.HasValue
             && (currentHatData.Value.OnId == currentHatIndex || currentHatData.Value.OffId == currentHatIndex)
             && currentHatData.Value.Type == ClothingType.Hat
+            && currentHatData.Value.PedModel == playerPed.Model
         )
         {
             HandleFunctionalPropToggle(currentHatData, currentHatIndex, playerPed, PedPropType.Hats);

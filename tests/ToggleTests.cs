@@ -21,6 +21,12 @@ public class ToggleTests
         Assert.Contains("dict / on", script.Select(HatItem));
         Assert.Equal((5, 1), Host.Prop(0));
 
+        // An unlisted hat with id 0 is no listed swap: it comes off like any other.
+        script = Host.Start(PedHash.FreemodeMale01, "[]");
+        Host.SetProp(0, 0, 1);
+        script.Press("N");
+        Assert.Equal((-1, -1), Host.Prop(0));
+
         script = Host.Start(PedHash.FreemodeMale01,
             Host.Data(Listed("FreemodeMale01", "Hat", 10, 11, "NightVision", "hat@sub@on", "hat@off")));
         Host.SetProp(0, 11, 3);
