@@ -194,11 +194,11 @@ public partial class WearableControl : Script
         }
 
         // The early return guarantees _storedHatId has a value whenever currentHatIndex is -1.
-        int parsedIndex = currentHatIndex == -1 ? _storedHatId.Value : currentHatIndex;
+        int lookupHatIndex = currentHatIndex == -1 ? _storedHatId.Value : currentHatIndex;
 
         // Without a data entry for this model and id, nothing happens and any stored hat is kept.
         Clothing? currentHatData = _clothesData.FirstOrDefault(clothing =>
-            clothing.PedModel == playerPed.Model && (clothing.OnId == parsedIndex || clothing.OffId == parsedIndex)
+            clothing.PedModel == playerPed.Model && (clothing.OnId == lookupHatIndex || clothing.OffId == lookupHatIndex)
         );
 
         if (currentHatData.HasValue)
@@ -313,13 +313,13 @@ public partial class WearableControl : Script
         {
             // This flips between the two ids: when OnId is worn it switches to OffId, and
             // otherwise to OnId.
-            int toggledHatIndex =
+            int toggledPropIndex =
                 currentClothingData?.OnId == currentClothingIndex
                     ? currentClothingData.Value.OffId
                     : currentClothingData.Value.OnId;
 
             // The current texture is reused, so the swapped item keeps the same texture variant.
-            int currentHatTexture = Function.Call<int>(Hash.GET_PED_PROP_TEXTURE_INDEX, playerPed.Handle, (int)prop);
+            int currentPropTexture = Function.Call<int>(Hash.GET_PED_PROP_TEXTURE_INDEX, playerPed.Handle, (int)prop);
 
             // Play animations if defined
             if (currentClothingData?.AnimationOn != null && currentClothingData?.AnimationOff != null)
@@ -327,7 +327,7 @@ public partial class WearableControl : Script
                 // The "on" animation plays when moving to OnId, and the "off" animation when
                 // moving to OffId.
                 string fullAnimation =
-                    toggledHatIndex == currentClothingData?.OnId
+                    toggledPropIndex == currentClothingData?.OnId
                         ? currentClothingData?.AnimationOn
                         : currentClothingData?.AnimationOff;
 
@@ -352,15 +352,15 @@ public partial class WearableControl : Script
                 Hash.SET_PED_PROP_INDEX,
                 playerPed.Handle,
                 (int)prop,
-                toggledHatIndex,
-                currentHatTexture,
+                toggledPropIndex,
+                currentPropTexture,
                 true
             );
 
             // What effect, if any, does the clothing have
             ToggleVisionEffect(
                 (VisionEffect)(
-                    toggledHatIndex == currentClothingData?.OnId ? (int)currentClothingData?.Effect : (int)0
+                    toggledPropIndex == currentClothingData?.OnId ? (int)currentClothingData?.Effect : (int)0
                 )
             );
         }
