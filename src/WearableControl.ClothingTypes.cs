@@ -27,7 +27,7 @@ public partial class WearableControl
     public enum VisionEffect
     {
         /// <summary>
-        /// Order matters: None must stay 0, because the toggles cast (int)0 to mean "no effect".
+        /// Order matters: None must stay 0, so that a default Clothing has no effect.
         /// </summary>
         None,
         NightVision,

@@ -359,9 +359,7 @@ public partial class WearableControl : Script
 
             // What effect, if any, does the clothing have
             ToggleVisionEffect(
-                (VisionEffect)(
-                    toggledPropIndex == currentClothingData?.OnId ? (int)currentClothingData?.Effect : (int)0
-                )
+                toggledPropIndex == currentClothingData?.OnId ? currentClothingData.Value.Effect : VisionEffect.None
             );
         }
     }
@@ -501,9 +499,7 @@ public partial class WearableControl : Script
 
                 // What effect, if any, does the clothing have
                 ToggleVisionEffect(
-                    (VisionEffect)(
-                        toggledClothingIndex == currentClothingData?.OnId ? (int)currentClothingData?.Effect : (int)0
-                    )
+                    toggledClothingIndex == currentClothingData?.OnId ? currentClothingData.Value.Effect : VisionEffect.None
                 );
             }
         }
