@@ -442,24 +442,18 @@ public partial class WearableControl : Script
                     if (currentClothingData.Value.OffId == currentClothingIndex)
                     {
                         // Call the native to get the current index
-                        int tmpUnderTopId = Function.Call<int>(
+                        _storedUnderTopId = Function.Call<int>(
                             Hash.GET_PED_DRAWABLE_VARIATION,
                             playerPed.Handle,
                             DrawableTypes[ClothingType.UnderTop]
                         );
 
-                        // Store the value in your struct variable
-                        _storedUnderTopId = tmpUnderTopId;
-
                         // Call the native to get the current texture index
-                        int tmpUnderTopTexture = Function.Call<int>(
+                        _storedUnderTopTexture = Function.Call<int>(
                             Hash.GET_PED_TEXTURE_VARIATION,
                             playerPed.Handle,
                             DrawableTypes[ClothingType.UnderTop]
                         );
-
-                        // Store the value in your struct variable
-                        _storedUnderTopTexture = tmpUnderTopTexture;
 
                         Function.Call(
                             Hash.SET_PED_COMPONENT_VARIATION,
