@@ -230,7 +230,7 @@ public partial class WearableControl : Script
                 Function.Call(
                     Hash.SET_PED_PROP_INDEX,
                     playerPed.Handle,
-                    0,
+                    (int)PedPropType.Hats,
                     _storedHatId.Value,
                     _storedHatTexture.Value,
                     true
@@ -269,7 +269,7 @@ public partial class WearableControl : Script
                 GTA.Script.Wait(600); //in ms
                 // Prop slot 0 is the hat slot; the hat is stored just above so it can be restored
                 // later.
-                Function.Call(Hash.CLEAR_PED_PROP, playerPed.Handle, 0);
+                Function.Call(Hash.CLEAR_PED_PROP, playerPed.Handle, (int)PedPropType.Hats);
             }
         }
     }
@@ -507,8 +507,8 @@ public partial class WearableControl : Script
     {
         // Prop slot 0 holds hats; -1 means none is worn.
         Ped playerPed = Game.Player.Character;
-        int currentHatIndex = Function.Call<int>(Hash.GET_PED_PROP_INDEX, playerPed.Handle, 0);
-        int currentHatTexture = Function.Call<int>(Hash.GET_PED_PROP_TEXTURE_INDEX, playerPed.Handle, 0);
+        int currentHatIndex = Function.Call<int>(Hash.GET_PED_PROP_INDEX, playerPed.Handle, (int)PedPropType.Hats);
+        int currentHatTexture = Function.Call<int>(Hash.GET_PED_PROP_TEXTURE_INDEX, playerPed.Handle, (int)PedPropType.Hats);
 
         Clothing? currentHatData = _clothesData.FirstOrDefault(clothing =>
             clothing.PedModel == playerPed.Model
@@ -554,8 +554,8 @@ public partial class WearableControl : Script
         if (playerPed.Model == PedHash.Michael || playerPed.Model == PedHash.Franklin || playerPed.Model == PedHash.Trevor)
             return;
 
-        int currentMask = Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, playerPed.Handle, 1);
-        int currentMaskTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, playerPed.Handle, 1);
+        int currentMask = Function.Call<int>(Hash.GET_PED_DRAWABLE_VARIATION, playerPed.Handle, DrawableTypes[ClothingType.Mask]);
+        int currentMaskTexture = Function.Call<int>(Hash.GET_PED_TEXTURE_VARIATION, playerPed.Handle, DrawableTypes[ClothingType.Mask]);
         Clothing? currentMaskData = _clothesData.FirstOrDefault(clothing =>
             clothing.PedModel == playerPed.Model
             && (clothing.OnId == currentMask || clothing.OffId == currentMask)
@@ -608,7 +608,7 @@ public partial class WearableControl : Script
                     Function.Call(
                         Hash.SET_PED_COMPONENT_VARIATION,
                         playerPed,
-                        1,
+                        DrawableTypes[ClothingType.Mask],
                         (int)_storedMaskId,
                         (int)_storedMaskTexture,
                         0
@@ -635,7 +635,7 @@ public partial class WearableControl : Script
 
                 // Setting drawable 0 in slot 1 removes the mask visually.
                 GTA.Script.Wait(300); //in ms
-                Function.Call(Hash.SET_PED_COMPONENT_VARIATION, playerPed.Handle, 1, 0, 0, 0);
+                Function.Call(Hash.SET_PED_COMPONENT_VARIATION, playerPed.Handle, DrawableTypes[ClothingType.Mask], 0, 0, 0);
             }
         }
     }
@@ -649,8 +649,8 @@ public partial class WearableControl : Script
     {
         Ped playerPed = Game.Player.Character;
         // Prop slot 1 holds glasses; -1 means none is worn.
-        int currentGlassesIndex = Function.Call<int>(Hash.GET_PED_PROP_INDEX, playerPed.Handle, 1);
-        int currentGlassesTexture = Function.Call<int>(Hash.GET_PED_PROP_TEXTURE_INDEX, playerPed.Handle, 1);
+        int currentGlassesIndex = Function.Call<int>(Hash.GET_PED_PROP_INDEX, playerPed.Handle, (int)PedPropType.Glasses);
+        int currentGlassesTexture = Function.Call<int>(Hash.GET_PED_PROP_TEXTURE_INDEX, playerPed.Handle, (int)PedPropType.Glasses);
 
         Clothing? currentGlassesData = _clothesData.FirstOrDefault(clothing =>
             clothing.PedModel == playerPed.Model
@@ -697,7 +697,7 @@ public partial class WearableControl : Script
                 Function.Call(
                     Hash.SET_PED_PROP_INDEX,
                     playerPed.Handle,
-                    1,
+                    (int)PedPropType.Glasses,
                     (int)_storedGlassesId,
                     (int)_storedGlassesTexture,
                     true
@@ -727,7 +727,7 @@ public partial class WearableControl : Script
                 );
 
                 GTA.Script.Wait(900);
-                Function.Call(Hash.CLEAR_PED_PROP, playerPed.Handle, 1);
+                Function.Call(Hash.CLEAR_PED_PROP, playerPed.Handle, (int)PedPropType.Glasses);
             }
         }
     }
